@@ -1,0 +1,17 @@
+using GoogleMobileAds.Api;
+using System;
+
+namespace GoogleMobileAds.Common
+{
+    public interface IAdLoaderClient
+    {
+        event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+
+        event EventHandler<CustomNativeEventArgs> OnCustomNativeTemplateAdLoaded;
+
+        /// <summary>
+        /// Returns void; success and failure are reported through the events above.
+        /// </summary>
+        void LoadAd(AdRequest request);
+    }
+}
