@@ -1,0 +1,208 @@
+// Stand-in for the Dreamteck Splines plugin (Dreamteck.Splines), written from the game's calls:
+// a Catmull-Rom curve through the points, colours and sizes blended linearly between them, lengths
+// measured along the curve. SplineMesh holds its values only: there is no renderer.
+using System;
+using System.Linq;
+using UnityEngine;
+
+namespace Dreamteck.Splines
+{
+    public struct SplinePoint
+    {
+        public Vector3 position, normal, tangent, tangent2;
+        public Color color;
+        public float size;
+
+        /// <summary>A white point of size 1.</summary>
+        public SplinePoint(Vector3 position)
+        {
+            this.position = tangent = tangent2 = position;
+            normal = Vector3.up;
+            color = Color.white;
+            size = 1f;
+        }
+    }
+
+    public struct SplineResult
+    {
+        public Vector3 position, direction;
+        public Color color;
+        public float size;
+        public double percent;
+    }
+
+    public class Spline
+    {
+        public enum Direction { Forward = 1, Backward = -1 }
+    }
+
+    public class SplineComputer : MonoBehaviour
+    {
+        public enum Space { World, Local }
+
+        const int SamplesPerSegment = 16;
+
+        public double precision = 0.9;
+
+        SplinePoint[] points = new SplinePoint[0];
+        Vector3[] samples;
+        double[] lengths;
+
+        public int pointCount => points.Length;
+
+        public SplinePoint[] GetPoints(Space space = Space.World) => points.Select(p => Convert(p, space, true)).ToArray();
+        public SplinePoint GetPoint(int index, Space space = Space.World) => Convert(points[index], space, true);
+
+        public void SetPoints(SplinePoint[] newPoints, Space space = Space.World)
+        {
+            points = newPoints.Select(p => Convert(p, space, false)).ToArray();
+            Rebuild();
+        }
+
+        /// <summary>The curve is measured again on the next query.</summary>
+        public void Rebuild() => samples = null;
+
+        SplinePoint Convert(SplinePoint p, Space space, bool toWorld)
+        {
+            if (space == Space.Local) return p;
+            Func<Vector3, Vector3> move = toWorld ? transform.TransformPoint : transform.InverseTransformPoint;
+            p.position = move(p.position);
+            p.tangent = move(p.tangent);
+            p.tangent2 = move(p.tangent2);
+            p.normal = (toWorld ? transform.rotation : Quaternion.Inverse(transform.rotation)) * p.normal;
+            return p;
+        }
+
+        Vector3 WorldPosition(int index) => transform.TransformPoint(points[Math.Max(0, Math.Min(points.Length - 1, index))].position);
+
+        public SplineResult Evaluate(double percent)
+        {
+            var result = new SplineResult { percent = Math.Max(0.0, Math.Min(1.0, percent)), direction = transform.forward };
+            if (points.Length == 0) return result;
+            double t = result.percent * (points.Length - 1);
+            int i = Math.Max(0, Math.Min((int)t, points.Length - 2));
+            float u = points.Length == 1 ? 0f : (float)(t - i);
+            Vector3 p0 = WorldPosition(i - 1), p1 = WorldPosition(i), p2 = WorldPosition(i + 1), p3 = WorldPosition(i + 2);
+            Vector3 b = p2 - p0, c = 2f * p0 - 5f * p1 + 4f * p2 - p3, d = 3f * p1 - p0 - 3f * p2 + p3;
+            result.position = 0.5f * (2f * p1 + b * u + c * (u * u) + d * (u * u * u));
+            Vector3 direction = (b + c * (2f * u) + d * (3f * u * u)).normalized;
+            if (direction != Vector3.zero) result.direction = direction;
+            SplinePoint from = points[i], to = points[Math.Min(i + 1, points.Length - 1)];
+            result.color = Color.Lerp(from.color, to.color, u);
+            result.size = Mathf.Lerp(from.size, to.size, u);
+            return result;
+        }
+
+        /// <summary>Positions and running lengths at evenly spaced percents.</summary>
+        void Measure()
+        {
+            if (samples != null) return;
+            int count = Math.Max(1, (points.Length - 1) * SamplesPerSegment) + 1;
+            samples = new Vector3[count];
+            lengths = new double[count];
+            for (int j = 0; j < count; j++)
+            {
+                samples[j] = Evaluate(count == 1 ? 0.0 : (double)j / (count - 1)).position;
+                if (j > 0) lengths[j] = lengths[j - 1] + Vector3.Distance(samples[j - 1], samples[j]);
+            }
+        }
+
+        double LengthAt(double percent)
+        {
+            Measure();
+            double s = Math.Max(0.0, Math.Min(1.0, percent)) * (samples.Length - 1);
+            int j = Math.Min((int)s, samples.Length - 1);
+            return j == samples.Length - 1 ? lengths[j] : lengths[j] + (lengths[j + 1] - lengths[j]) * (s - j);
+        }
+
+        double PercentAt(double length)
+        {
+            Measure();
+            int last = samples.Length - 1;
+            if (last == 0 || length <= 0) return 0.0;
+            if (length >= lengths[last]) return 1.0;
+            int j = Array.BinarySearch(lengths, length);
+            if (j >= 0) return (double)j / last;
+            j = ~j - 1;
+            return (j + (length - lengths[j]) / (lengths[j + 1] - lengths[j])) / last;
+        }
+
+        public float CalculateLength(double from = 0.0, double to = 1.0, double resolution = 1.0) => (float)(LengthAt(to) - LengthAt(from));
+
+        /// <summary>The percent that lies distance units from start along the curve, kept within 0..1.</summary>
+        public double Travel(double start, float distance, Spline.Direction direction = Spline.Direction.Forward) =>
+            PercentAt(LengthAt(start) + distance * (int)direction);
+
+        /// <summary>The percent of the place on the curve, between from and to, nearest to the point.</summary>
+        public double Project(Vector3 point, int subdivide = 3, double from = 0.0, double to = 1.0)
+        {
+            Measure();
+            int last = samples.Length - 1;
+            if (last == 0) return 0.0;
+            int first = (int)Math.Ceiling(from * last), end = (int)Math.Floor(to * last);
+            double best = from, bestDistance = double.MaxValue;
+            for (int j = first; j < end; j++)
+            {
+                Vector3 a = samples[j], segment = samples[j + 1] - a;
+                float f = segment.sqrMagnitude > 0f ? Mathf.Clamp01(Vector3.Dot(point - a, segment) / segment.sqrMagnitude) : 0f;
+                float distance = Vector3.Distance(point, a + segment * f);
+                if (distance < bestDistance)
+                {
+                    bestDistance = distance;
+                    best = (j + f) / last;
+                }
+            }
+            return best;
+        }
+    }
+
+    /// <summary>What the follower and the positioner share: the spline and where on it their object stands.</summary>
+    public class SplineUser : MonoBehaviour
+    {
+        public SplineComputer computer;
+        SplineResult current;
+
+        public SplineResult result => current;
+
+        protected void Place(double percent)
+        {
+            current = computer.Evaluate(percent);
+            transform.position = current.position;
+            transform.rotation = Quaternion.LookRotation(current.direction);
+        }
+    }
+
+    /// <summary>Moves its object along the spline at followSpeed units per second while enabled; stops at the end.</summary>
+    public class SplineFollower : SplineUser
+    {
+        public float followSpeed;
+
+        public SplineResult followResult => result;
+
+        public void SetPercent(double percent, bool checkTriggers = false) => Place(percent);
+
+        void Update()
+        {
+            if (computer != null && followSpeed != 0f)
+                Place(computer.Travel(result.percent, followSpeed * Time.deltaTime, Spline.Direction.Forward));
+        }
+    }
+
+    public class SplinePositioner : SplineUser
+    {
+        public enum Mode { Percent, Distance }
+
+        public Mode mode;
+
+        public void SetDistance(float distance, bool checkTriggers = false) => Place(computer.Travel(0.0, distance, Spline.Direction.Forward));
+    }
+
+    /// <summary>The road's mesh settings; no mesh is built.</summary>
+    public class SplineMesh : MonoBehaviour
+    {
+        public bool autoUpdate = true;
+        public double clipFrom, clipTo = 1.0;
+
+        public void Rebuild(bool immediate = false) { }
+    }
+}
