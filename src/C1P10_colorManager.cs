@@ -16,10 +16,11 @@ public class C1P10_colorManager : MonoBehaviour
 	public C1P10_collisionRingFlashEffect collisionFlashLink;
 
 	/// <summary>
-	/// Empty, so colour changes made by callers have no visual effect here.
+	/// Shows the player's current colour on its renderer.
 	/// </summary>
 	public void UpdateColors()
 	{
+		playerRend.material = playerColor[playerScript.playerColor];
 	}
 
 }

@@ -106,6 +106,8 @@ public class C1P10_playerControls : MonoBehaviour
 	}
 	public void DispalyPause(bool _enable)
 	{
+		goPause.SetActive(_enable);
+		goPlay.SetActive(!_enable);
 	}
 	public bool IsPause()
 	{

@@ -35,6 +35,7 @@ public class GameManager : MonoBehaviour
 
     void Start()
     {
+        level = PlayerPrefs.GetInt("CL");
         GameAnalytics.Initialize();
         // FT 0 means first launch. It sets the flag, stores a 5-character user id and reports
         // Level1.

@@ -170,11 +170,15 @@ public class KartController : MonoBehaviour
         float t = 0f;
         
         // Calls alternate: odd-numbered calls start from the current tilt, even-numbered calls
-        // from -22. localEulerAngles.x reads back in the range 0..360, so -22 reads as 338.
+        // from -22. localEulerAngles.x reads back in the range 0..360, so 338 is read as -22.
         float x = -22f;
         if (j % 2 > 0)
         {
             x = transform.localEulerAngles.x;
+            if (x > 180f)
+            {
+                x -= 360f;
+            }
         }
 
         j++;

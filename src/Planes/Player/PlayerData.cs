@@ -14,6 +14,7 @@ namespace Planes.Player
 
         private void Awake()
         {
+            instanceId = gameObject.GetInstanceID();
         }
 
         private void Start()

@@ -70,6 +70,7 @@ namespace Planes.UI
             currentRank = newRank;
 
             UpdateSpriteBackground();
+            UpdateInfo();
 
             if (currentRank != lastRank)
             {
@@ -85,7 +86,6 @@ namespace Planes.UI
 
         private void UpdateInfo()
         {
-            // Rank text is written only here, which runs from SetRanking.
             rankInfo.text = currentRank.ToString();
             usernameInfo.text = username;
         }
