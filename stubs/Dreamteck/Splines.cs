@@ -75,11 +75,22 @@ namespace Dreamteck.Splines
 
         Vector3 WorldPosition(int index) => transform.TransformPoint(points[Math.Max(0, Math.Min(points.Length - 1, index))].position);
 
+        /// <summary>Percent is the share of the curve's length from its start, as the game's scripts read it.</summary>
         public SplineResult Evaluate(double percent)
         {
-            var result = new SplineResult { percent = Math.Max(0.0, Math.Min(1.0, percent)), direction = transform.forward };
+            percent = Math.Max(0.0, Math.Min(1.0, percent));
+            Measure();
+            SplineResult result = EvaluateCurve(ParameterAt(percent * lengths[lengths.Length - 1]));
+            result.percent = percent;
+            return result;
+        }
+
+        /// <summary>The curve at parameter t: 0 at the first point, 1 at the last, even steps between points.</summary>
+        SplineResult EvaluateCurve(double t)
+        {
+            var result = new SplineResult { direction = transform.forward };
             if (points.Length == 0) return result;
-            double t = result.percent * (points.Length - 1);
+            t *= points.Length - 1;
             int i = Math.Max(0, Math.Min((int)t, points.Length - 2));
             float u = points.Length == 1 ? 0f : (float)(t - i);
             Vector3 p0 = WorldPosition(i - 1), p1 = WorldPosition(i), p2 = WorldPosition(i + 1), p3 = WorldPosition(i + 2);
@@ -93,7 +104,7 @@ namespace Dreamteck.Splines
             return result;
         }
 
-        /// <summary>Positions and running lengths at evenly spaced percents.</summary>
+        /// <summary>Positions and running lengths at even steps of the parameter.</summary>
         void Measure()
         {
             if (samples != null) return;
@@ -102,22 +113,13 @@ namespace Dreamteck.Splines
             lengths = new double[count];
             for (int j = 0; j < count; j++)
             {
-                samples[j] = Evaluate(count == 1 ? 0.0 : (double)j / (count - 1)).position;
+                samples[j] = EvaluateCurve(count == 1 ? 0.0 : (double)j / (count - 1)).position;
                 if (j > 0) lengths[j] = lengths[j - 1] + Vector3.Distance(samples[j - 1], samples[j]);
             }
         }
 
-        double LengthAt(double percent)
+        double ParameterAt(double length)
         {
-            Measure();
-            double s = Math.Max(0.0, Math.Min(1.0, percent)) * (samples.Length - 1);
-            int j = Math.Min((int)s, samples.Length - 1);
-            return j == samples.Length - 1 ? lengths[j] : lengths[j] + (lengths[j + 1] - lengths[j]) * (s - j);
-        }
-
-        double PercentAt(double length)
-        {
-            Measure();
             int last = samples.Length - 1;
             if (last == 0 || length <= 0) return 0.0;
             if (length >= lengths[last]) return 1.0;
@@ -127,29 +129,36 @@ namespace Dreamteck.Splines
             return (j + (length - lengths[j]) / (lengths[j + 1] - lengths[j])) / last;
         }
 
-        public float CalculateLength(double from = 0.0, double to = 1.0, double resolution = 1.0) => (float)(LengthAt(to) - LengthAt(from));
+        double Length
+        {
+            get
+            {
+                Measure();
+                return lengths[lengths.Length - 1];
+            }
+        }
+
+        public float CalculateLength(double from = 0.0, double to = 1.0, double resolution = 1.0) =>
+            (float)((Math.Max(0.0, Math.Min(1.0, to)) - Math.Max(0.0, Math.Min(1.0, from))) * Length);
 
         /// <summary>The percent that lies distance units from start along the curve, kept within 0..1.</summary>
         public double Travel(double start, float distance, Spline.Direction direction = Spline.Direction.Forward) =>
-            PercentAt(LengthAt(start) + distance * (int)direction);
+            Length > 0.0 ? Math.Max(0.0, Math.Min(1.0, start + distance * (int)direction / Length)) : 0.0;
 
         /// <summary>The percent of the place on the curve, between from and to, nearest to the point.</summary>
         public double Project(Vector3 point, int subdivide = 3, double from = 0.0, double to = 1.0)
         {
-            Measure();
-            int last = samples.Length - 1;
-            if (last == 0) return 0.0;
-            int first = (int)Math.Ceiling(from * last), end = (int)Math.Floor(to * last);
-            double best = from, bestDistance = double.MaxValue;
-            for (int j = first; j < end; j++)
+            double length = Length, best = from, bestDistance = double.MaxValue;
+            for (int j = 0; j < samples.Length - 1; j++)
             {
                 Vector3 a = samples[j], segment = samples[j + 1] - a;
                 float f = segment.sqrMagnitude > 0f ? Mathf.Clamp01(Vector3.Dot(point - a, segment) / segment.sqrMagnitude) : 0f;
+                double percent = (lengths[j] + f * (lengths[j + 1] - lengths[j])) / length;
                 float distance = Vector3.Distance(point, a + segment * f);
-                if (distance < bestDistance)
+                if (percent >= from && percent <= to && distance < bestDistance)
                 {
                     bestDistance = distance;
-                    best = (j + f) / last;
+                    best = percent;
                 }
             }
             return best;
