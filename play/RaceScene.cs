@@ -26,7 +26,7 @@ public static class RaceScene
 
     public static void Register() => Host.AddScene(Name, Build);
 
-    static void Build()
+    public static void Build()
     {
         Host.AddResource("AdsManager", Host.Prefab(new GameObject("AdsManager", typeof(AdsManager))));
 
