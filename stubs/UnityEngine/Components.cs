@@ -83,19 +83,11 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        Dictionary<string, object> parameters = new Dictionary<string, object>();
+        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
         public void SetBool(string name, bool value) => parameters[name] = value;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && (bool)v;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public float GetFloat(string name) => parameters.TryGetValue(name, out object v) ? (float)v : 0f;
-
-        internal override Component CloneTo(GameObject go)
-        {
-            var copy = (Animator)base.CloneTo(go);
-            copy.parameters = new Dictionary<string, object>(parameters);
-            return copy;
-        }
     }
 
     public class TextMesh : Component
