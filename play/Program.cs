@@ -109,7 +109,10 @@ static class Program
         }
     }
 
-    static float Distance() => (float)RaceScene.Follower.result.percent * RaceScene.Road.CalculateLength();
+    static float Distance() => At(RaceScene.Follower);
+
+    /// <summary>How far along the road an object on the spline stands.</summary>
+    static float At(SplineUser user) => (float)user.result.percent * RaceScene.Road.CalculateLength();
 
     static void Status()
     {
@@ -132,7 +135,7 @@ static class Program
             .Where(d => d != null && d.GetComponent<SplinePositioner>().result.percent > kart)
             .OrderBy(d => d.GetComponent<SplinePositioner>().result.percent).FirstOrDefault();
         string next = wall == null ? "no wall ahead" : string.Format(CultureInfo.InvariantCulture, "wall at {0:F0} gap {1}",
-            (float)wall.GetComponent<SplinePositioner>().result.percent * RaceScene.Road.CalculateLength(), string.Join("/", wall.door));
+            At(wall.GetComponent<SplinePositioner>()), string.Join("/", wall.door));
         return next + " | rivals " + spawned.Count(t => t.GetComponent<CompetitorController>() != null);
     }
 
