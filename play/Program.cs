@@ -109,10 +109,7 @@ static class Program
         }
     }
 
-    static float Distance() => At(RaceScene.Follower);
-
-    /// <summary>How far along the road an object on the spline stands.</summary>
-    static float At(SplineUser user) => (float)user.result.percent * RaceScene.Road.CalculateLength();
+    static float Distance() => RaceScene.At(RaceScene.Follower);
 
     static void Status()
     {
@@ -135,7 +132,7 @@ static class Program
             .Where(d => d != null && d.GetComponent<SplinePositioner>().result.percent > kart)
             .OrderBy(d => d.GetComponent<SplinePositioner>().result.percent).FirstOrDefault();
         string next = wall == null ? "no wall ahead" : string.Format(CultureInfo.InvariantCulture, "wall at {0:F0} gap {1}",
-            At(wall.GetComponent<SplinePositioner>()), string.Join("/", wall.door));
+            RaceScene.At(wall.GetComponent<SplinePositioner>()), string.Join("/", wall.door));
         return next + " | rivals " + spawned.Count(t => t.GetComponent<CompetitorController>() != null);
     }
 

@@ -26,6 +26,9 @@ public static class RaceScene
 
     public static void Register() => Host.AddScene(Name, Build);
 
+    /// <summary>How far along the road an object on the spline stands.</summary>
+    public static float At(SplineUser user) => (float)user.result.percent * Road.CalculateLength();
+
     public static void Build()
     {
         Host.AddResource("AdsManager", Host.Prefab(new GameObject("AdsManager", typeof(AdsManager))));

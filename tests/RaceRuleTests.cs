@@ -36,7 +36,7 @@ public class RaceRuleTests
     {
         Race.Start(level);
         Host.Run(0.2f);
-        float[] at = Race.Walls().Select(w => Race.At(w.GetComponent<SplinePositioner>())).ToArray();
+        float[] at = Race.Walls().Select(w => RaceScene.At(w.GetComponent<SplinePositioner>())).ToArray();
         Assert.Contains(at.Zip(at.Skip(1), (a, b) => b - a), d => Mathf.Abs(d - gap) < 0.1f);
         Assert.All(at.Zip(at.Skip(1), (a, b) => b - a), d => Assert.True(d > gap - 0.1f && (d - gap + 0.1f) % 10f < 0.2f, "gap " + d));
         Assert.True(at.Last() < Race.Length - 30f - gap);

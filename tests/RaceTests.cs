@@ -63,7 +63,7 @@ public class RaceTests
     {
         Race.Start();
         Host.Run(0.2f);
-        float[] at = Race.Walls().Select(w => Race.At(w.GetComponent<SplinePositioner>())).ToArray();
+        float[] at = Race.Walls().Select(w => RaceScene.At(w.GetComponent<SplinePositioner>())).ToArray();
         Assert.Equal(20f + 50f, at[0], 2);
         float[] gaps = at.Zip(at.Skip(1), (a, b) => b - a).ToArray();
         Assert.All(gaps, gap => Assert.True(gap > 49.9f && (gap - 50f + 0.1f) % 10f < 0.2f, "gap " + gap));
@@ -86,9 +86,9 @@ public class RaceTests
         Assert.True(Race.RunUntil(() => Race.Rivals().Length > 0, 2f));
         CompetitorController rival = Race.Rivals()[0];
         SplineFollower follower = rival.GetComponent<SplineFollower>();
-        Assert.True(Race.At(follower) > Race.Distance + 60f);
+        Assert.True(RaceScene.At(follower) > Race.Distance + 60f);
         Assert.True(Race.RunUntil(() => rival.player != null && rival.currentDoor != 0f && rival.player.transform.localPosition.x == 3f * rival.currentDoor && Race.Walls().Any(w =>
-            w.door.Contains(rival.currentDoor) && Race.At(w.GetComponent<SplinePositioner>()) - Race.At(follower) is > 0f and < 45f), 5f));
+            w.door.Contains(rival.currentDoor) && RaceScene.At(w.GetComponent<SplinePositioner>()) - RaceScene.At(follower) is > 0f and < 45f), 5f));
         RaceScene.Follower.SetPercent(RaceScene.Road.Travel(follower.result.percent, 10f));
         Host.Run(0.1f);
         Assert.False(rival);
@@ -154,8 +154,8 @@ public class RaceTests
     }
 
     static AddToSpeed NextPad() => GameObject.FindGameObjectsWithTag("AddToSpeed").Select(g => g.GetComponent<AddToSpeed>())
-        .Where(p => Race.At(p.transform.parent.GetComponent<SplinePositioner>()) > Race.Distance + 5f)
-        .OrderBy(p => Race.At(p.transform.parent.GetComponent<SplinePositioner>())).First();
+        .Where(p => RaceScene.At(p.transform.parent.GetComponent<SplinePositioner>()) > Race.Distance + 5f)
+        .OrderBy(p => RaceScene.At(p.transform.parent.GetComponent<SplinePositioner>())).First();
 
     [Fact]
     public void ARampTiltsTheKartThatThenLevelsOut()
@@ -193,7 +193,7 @@ public class RaceTests
         Assert.Empty(Race.Walls());
         Host.Run(1.2f);
         Assert.Equal(43f, RaceScene.Controls.GetMaxSpeed());
-        Assert.True(Race.Walls().First(w => Race.At(w.GetComponent<SplinePositioner>()) > Race.Distance) != null);
+        Assert.True(Race.Walls().First(w => RaceScene.At(w.GetComponent<SplinePositioner>()) > Race.Distance) != null);
     }
 
     [Fact]

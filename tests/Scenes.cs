@@ -72,8 +72,7 @@ static class Race
 
     public static float X => RaceScene.Kart.transform.localPosition.x;
     public static float Length => RaceScene.Road.CalculateLength();
-    public static float At(SplineUser user) => (float)user.result.percent * Length;
-    public static float Distance => At(RaceScene.Follower);
+    public static float Distance => RaceScene.At(RaceScene.Follower);
 
     public static bool RunUntil(Func<bool> condition, float seconds)
     {
@@ -82,10 +81,10 @@ static class Race
     }
 
     public static CompetitorController[] Rivals() => RaceScene.Generator.transform.Cast<Transform>()
-        .Select(t => t.GetComponent<CompetitorController>()).Where(c => c != null).OrderBy(c => At(c.GetComponent<SplineFollower>())).ToArray();
+        .Select(t => t.GetComponent<CompetitorController>()).Where(c => c != null).OrderBy(c => RaceScene.At(c.GetComponent<SplineFollower>())).ToArray();
 
     /// <summary>The walls placed on the road, nearest first, leaving out those that stand at its very start.</summary>
     public static ObstacleDoor[] Walls() => RaceScene.Generator.transform.Cast<Transform>()
-        .Select(t => t.GetComponent<ObstacleDoor>()).Where(d => d != null && At(d.GetComponent<SplinePositioner>()) > 1f)
-        .OrderBy(d => At(d.GetComponent<SplinePositioner>())).ToArray();
+        .Select(t => t.GetComponent<ObstacleDoor>()).Where(d => d != null && RaceScene.At(d.GetComponent<SplinePositioner>()) > 1f)
+        .OrderBy(d => RaceScene.At(d.GetComponent<SplinePositioner>())).ToArray();
 }
