@@ -154,7 +154,7 @@ public static class RaceScene
         Generator = generator.AddComponent<Generator>();
         Generator.computer = Road;
         Generator.target = Follower;
-        Generator.nextObstacleDistanceRef = new FromTo { from = 50f, to = 30f };
+        Generator.nextObstacleDistanceRef = new FromTo { from = 50f, to = 46f };
         Generator.levelRef = 10;
         Generator.startSpawnDistance = 50f;
         Generator.sceneMaxObstacles = 60f;
@@ -209,7 +209,7 @@ public static class RaceScene
         GameObject gate = new GameObject("Start Gate");
         gate.transform.position = new Vector3(0f, 0.5f, 30f);
         gate.AddComponent<StartScreenController>().inGame = inGame;
-        Sphere(gate, 2f, true);
+        Sphere(gate, 5f, true);
     }
 
     /// <summary>A wall across the road, with blocks on every lane but the gap lanes.</summary>

@@ -30,8 +30,8 @@ public class RaceRuleTests
     }
 
     [Theory]
-    [InlineData(5, 40f)]
-    [InlineData(20, 30f)]
+    [InlineData(5, 48f)]
+    [InlineData(20, 46f)]
     public void WallsAreSpacedByTheLevelGapUpToItsCap(int level, float gap)
     {
         Race.Start(level);
@@ -40,6 +40,31 @@ public class RaceRuleTests
         Assert.Contains(at.Zip(at.Skip(1), (a, b) => b - a), d => Mathf.Abs(d - gap) < 0.1f);
         Assert.All(at.Zip(at.Skip(1), (a, b) => b - a), d => Assert.True(d > gap - 0.1f && (d - gap + 0.1f) % 10f < 0.2f, "gap " + d));
         Assert.True(at.Last() < Race.Length - 30f - gap);
+    }
+
+    [Fact]
+    public void AtTheLevelCapEachRivalAimsAtTheGapOfTheWallItCrosses()
+    {
+        Race.Start(level: 10);
+        Race.Drive(walls: false);
+        var was = new System.Collections.Generic.Dictionary<CompetitorController, (float at, float door)>();
+        int crossings = 0;
+        for (int i = 0; i < 60 * 15; i++)
+        {
+            Host.Step();
+            foreach (CompetitorController rival in Race.Rivals())
+            {
+                float at = RaceScene.At(rival.GetComponent<SplineFollower>());
+                if (was.TryGetValue(rival, out var before))
+                    foreach (ObstacleDoor wall in Race.Walls().Where(w => RaceScene.At(w.GetComponent<SplinePositioner>()) is float x && before.at < x && x <= at))
+                    {
+                        crossings++;
+                        Assert.Contains(before.door, wall.door);
+                    }
+                was[rival] = (at, rival.currentDoor);
+            }
+        }
+        Assert.True(crossings > 5, crossings + " crossings");
     }
 
     [Fact]

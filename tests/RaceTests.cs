@@ -321,6 +321,7 @@ public class RaceTests
     {
         Race.Start();
         Race.Drive(walls: false);
+        Race.SteerTo(3.9f);
         Assert.False(RaceScene.Ui.inGame.activeSelf);
         Assert.True(Race.RunUntil(() => RaceScene.Ui.inGame.activeSelf, 1.5f));
         RaceScene.Follower.SetPercent(RaceScene.Road.Travel(0.0, Race.Length - 70f));
