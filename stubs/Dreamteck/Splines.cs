@@ -184,7 +184,10 @@ namespace Dreamteck.Splines
     /// <summary>Moves its object along the spline at followSpeed units per second while enabled; stops at the end.</summary>
     public class SplineFollower : SplineUser
     {
-        public float followSpeed;
+        float speed;
+
+        /// <summary>Units per second, never below zero.</summary>
+        public float followSpeed { get => speed; set => speed = Mathf.Max(0f, value); }
 
         public SplineResult followResult => result;
 

@@ -42,7 +42,7 @@ namespace Dreamteck0.Splines.Primitives
                 if (deltaPosition > 0f) delta = Quaternion.AngleAxis(Mathf.Lerp(0f, 360f / 25f, deltaPercent * evaluatePoint), Vector3.forward);
                 else delta = Quaternion.AngleAxis(Mathf.Lerp(0f, -360f / 25f, (1f - evaluatePoint) * deltaPercent), Vector3.forward);
                 points[i].tangent = points[i].position + (((delta * rot * Vector3.right * currentRadius) - Vector3.forward * stretch / 4f) * 2f * (Mathf.Sqrt(2f) - 1f) / 3f);
-                points[i].tangent2 = points[i].position + (points[i].tangent - points[i].position);
+                points[i].tangent2 = points[i].position - (points[i].tangent - points[i].position);
                 posZ += stretch / 4f;
                 posY += 90f;
             }
