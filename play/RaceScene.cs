@@ -16,7 +16,8 @@ public static class RaceScene
     public static C1P10_playerControls Controls;
     public static KartController Kart;
     public static Generator Generator;
-    public static GameManager Manager;
+    /// <summary>The manager that survives scene loads; a reloaded scene's copy is destroyed.</summary>
+    public static GameManager Manager => GameManager.Instance;
     public static SIREN_gameManager_V1 Score;
     public static SIREN_detectPreTap_V1 PreTap;
     public static UI Ui;
@@ -176,8 +177,7 @@ public static class RaceScene
         spawner.distance = 45f;
         spawner.randomDistanceOffset = 10f;
 
-        Manager = manager.GetComponent<GameManager>();
-        Manager.maxLevel = 100;
+        manager.GetComponent<GameManager>().maxLevel = 100;
         Score = score.AddComponent<SIREN_gameManager_V1>();
         Score.scoreText = scoreText;
 

@@ -24,12 +24,16 @@ public class GameManager : MonoBehaviour
     private int rewardVideoCounter = 1;
     void Awake()
     {
-        // Only the first instance registers and survives scene loads. Later copies do not replace
-        // it.
+        // Only the first instance registers and survives scene loads. Later copies, such as the one
+        // in a reloaded scene, are destroyed.
         if (Instance == null)
         {
             Instance = this;
             DontDestroyOnLoad(gameObject);
+        }
+        else
+        {
+            Destroy(gameObject);
         }
     }
 
@@ -198,8 +202,8 @@ public class GameManager : MonoBehaviour
 
     public void LevelIncrement()
     {
-        // Stores level plus one in CL, the key other scripts read for the current level.
-        PlayerPrefs.SetInt("CL", level + 1);
+        // Advances the level and stores it in CL, the key other scripts read for the current level.
+        PlayerPrefs.SetInt("CL", ++level);
     }
 
     public string RandomString(int from, int to)

@@ -88,6 +88,9 @@ public class RaceRuleTests
         Assert.Equal(4, manager.CurrentLevel());
         manager.LevelIncrement();
         Assert.Equal(5, PlayerPrefs.GetInt("CL"));
+        manager.LevelIncrement();
+        Assert.Equal(6, PlayerPrefs.GetInt("CL"));
+        Assert.Equal(6, manager.CurrentLevel());
         AdLog.Shown.Clear();
         int[] shown = Enumerable.Range(0, 4).Select(_ =>
         {

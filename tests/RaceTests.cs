@@ -229,7 +229,7 @@ public class RaceTests
         Assert.Equal(best.ToString(), RaceScene.Ui.inGameBestScore.text);
         Race.Drive();
         Assert.True(Race.RunUntil(() => !RaceScene.Controls.alive, 20f));
-        Assert.Equal(new[] { "banner at Bottom", "banner at Bottom", "interstitial" }, AdLog.Shown);
+        Assert.Equal(new[] { "banner at Bottom", "interstitial" }, AdLog.Shown);
     }
 
     [Fact]

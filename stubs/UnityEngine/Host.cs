@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's player loop (UnityEngine). Not the real engine: this is the one
 // place where a host (play/, tests/) registers scenes and resources, gives input and steps frames.
 // Frame order: Start, FixedUpdate, physics contacts, Update, coroutines, Invoke, LateUpdate,
-// WaitForEndOfFrame, destroys, scene load.
+// WaitForEndOfFrame, scene load (its Awake and OnEnable), destroys.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -79,18 +79,18 @@ namespace UnityEngine
             }
             Send("LateUpdate");
             RunRoutines(true);
-            foreach (var d in destroyQueue.ToArray())
-                if (d.time <= clock)
-                {
-                    destroyQueue.Remove(d);
-                    Kill(d.target);
-                }
             if (pendingScene >= 0)
             {
                 int index = pendingScene;
                 pendingScene = -1;
                 LoadNow(index);
             }
+            foreach (var d in destroyQueue.ToArray())
+                if (d.time <= clock)
+                {
+                    destroyQueue.Remove(d);
+                    Kill(d.target);
+                }
             Input.wasPressed = Input.pressed;
             Input.keys.Clear();
         }
