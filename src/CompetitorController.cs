@@ -36,8 +36,8 @@ public class CompetitorController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Check never yields before it finishes, so wait is already false again when
-        // StartCoroutine returns, and this re-picks a door every frame while moving.
+        // Check keeps wait set for its _time after each pick, so the rival looks for the nearest
+        // wall at most once every 0.1 s while moving.
         if (!wait && move)
             StartCoroutine(Check(0.1f));
 
@@ -115,6 +115,7 @@ public class CompetitorController : MonoBehaviour
             randomNumber = nearestObstacle.GetComponent<ObstacleDoor>().randomNumber;
             currentDoor = nearestObstacle.GetComponent<ObstacleDoor>().door[Random.RandomRange(0, nearestObstacle.GetComponent<ObstacleDoor>().door.Length)];
         }
+        yield return new WaitForSeconds(_time);
         wait = false;
         yield break;
     }

@@ -44,7 +44,7 @@ public class Generator : MonoBehaviour
     float competitorsDistanceRatio;
     bool generateFinal = false;
     bool generateCompetitor = true;
-    bool generateObstacle = true;
+    bool generateObstacle = false;
     int obstacleIndex = 0;
     int competitorIndex = 0;
     void Start()
@@ -68,6 +68,7 @@ public class Generator : MonoBehaviour
         competitorsDistanceRatio = Mathf.Lerp(1.7f, 1f, Mathf.Clamp01((float)level / (float)levelRef));
         _sceneMaxCompetitors = 0; _sceneMaxObstacles = 0;
         generateCompetitor = true;
+        generateObstacle = true;
         // GetObstacleIndex advances before returning, so in sequential mode the first obstacle is
         // the one after this index.
         obstacleIndex = _level % obstacles.Length;

@@ -89,6 +89,16 @@ public class RaceTests
         Assert.True(RaceScene.At(follower) > Race.Distance + 60f);
         Assert.True(Race.RunUntil(() => rival.player != null && rival.currentDoor != 0f && rival.player.transform.localPosition.x == 3f * rival.currentDoor && Race.Walls().Any(w =>
             w.door.Contains(rival.currentDoor) && RaceScene.At(w.GetComponent<SplinePositioner>()) - RaceScene.At(follower) is > 0f and < 45f), 5f));
+        rival.detectDistance = 100f;
+        SplinePositioner aimed = rival.nearestObstacle;
+        int picks = 0;
+        for (int i = 0; i < 60; i++, Host.Step())
+            if (rival.nearestObstacle != aimed)
+            {
+                picks++;
+                aimed = rival.nearestObstacle;
+            }
+        Assert.InRange(picks, 1, 10);
         RaceScene.Follower.SetPercent(RaceScene.Road.Travel(follower.result.percent, 10f));
         Host.Run(0.1f);
         Assert.False(rival);
@@ -99,6 +109,7 @@ public class RaceTests
     {
         Race.Start();
         Race.Drive();
+        Race.SteerTo(3f * Race.Walls()[0].door[0]);
         Assert.True(Race.RunUntil(() => !RaceScene.Controls.alive, 20f));
         Host.Step();
         Assert.True(RaceScene.Ui.gameOver.activeSelf);

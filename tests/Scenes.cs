@@ -83,8 +83,8 @@ static class Race
     public static CompetitorController[] Rivals() => RaceScene.Generator.transform.Cast<Transform>()
         .Select(t => t.GetComponent<CompetitorController>()).Where(c => c != null).OrderBy(c => RaceScene.At(c.GetComponent<SplineFollower>())).ToArray();
 
-    /// <summary>The walls placed on the road, nearest first, leaving out those that stand at its very start.</summary>
+    /// <summary>The walls placed on the road, nearest first.</summary>
     public static ObstacleDoor[] Walls() => RaceScene.Generator.transform.Cast<Transform>()
-        .Select(t => t.GetComponent<ObstacleDoor>()).Where(d => d != null && RaceScene.At(d.GetComponent<SplinePositioner>()) > 1f)
+        .Select(t => t.GetComponent<ObstacleDoor>()).Where(d => d != null)
         .OrderBy(d => RaceScene.At(d.GetComponent<SplinePositioner>())).ToArray();
 }
