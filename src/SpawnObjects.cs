@@ -34,7 +34,7 @@ public class SpawnObjects : MonoBehaviour {
 		if(displacement<( splineComputer.CalculateLength(0d,1.0,1.0) - startDistance ) )
 		{
 			for(int i=1;i<=spawnCount;i++){
-				int j= GetRandom(0,objects[x].objects.Length-1,999);
+				int j= GetRandom(0,objects[x].objects.Length,999);
 				// Each gap is distance plus a random offset within plus or minus
 				// randomDistanceOffset; distance 10 with offset 2 gives gaps from 8 to 12.
 				displacement+=distance + Random.Range(randomDistanceOffset*-1,randomDistanceOffset);

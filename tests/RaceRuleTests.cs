@@ -134,6 +134,17 @@ public class RaceRuleTests
     }
 
     [Fact]
+    public void AnObjectGroupSpawnsEachOfItsPrefabsAlongTheRoad()
+    {
+        Race.Start();
+        SpawnObjects spawner = Object.FindObjectOfType<SpawnObjects>();
+        spawner.objects = new[] { new ObjectsArray { objects = spawner.objects.Select(group => group.objects[0]).ToArray() } };
+        Host.Run(1.1f);
+        Assert.NotEmpty(GameObject.FindGameObjectsWithTag("AddToSpeed"));
+        Assert.NotEmpty(GameObject.FindGameObjectsWithTag("Upward"));
+    }
+
+    [Fact]
     public void TapToPlayFlashesBlueBetweenHalfAndMostlyOpaque()
     {
         Race.Start();

@@ -190,11 +190,17 @@ public class RaceTests
         Race.Start();
         Race.Drive(walls: false);
         float length = Race.Length;
-        Assert.True(Race.RunUntil(() => PlayerPrefs.GetInt("CL") == 1, 25f));
+        int score = 0;
+        // The finish reports the score it meets, before that frame's Update may add a point.
+        Assert.True(Race.RunUntil(() =>
+        {
+            if (PlayerPrefs.GetInt("CL") == 1) return true;
+            score = RaceScene.Score.score;
+            return false;
+        }, 25f));
         Host.Step();
         Assert.Equal("Level 1 Passed", RaceScene.Kart.levelPassedText.text);
         Assert.True(RaceScene.Kart.levelPassedText.gameObject.activeSelf);
-        int score = RaceScene.Score.score;
         Assert.Equal(new[] { "Complete Level1 score " + score, "Start Level2" }, GameAnalytics.Events.Skip(1));
         Assert.Equal("Sunset", RenderSettings.skybox.name);
         Assert.Equal(new Color(1f, 0.6f, 0.4f).ToString(), RenderSettings.fogColor.ToString());
