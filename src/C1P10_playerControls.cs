@@ -359,14 +359,16 @@ public class C1P10_playerControls : MonoBehaviour
 	
 	IEnumerator CameraDeathShake()
 	{
+		Vector3 origin = _camera.localPosition;
 
 		for(int i = 0; i < 10; i++)
 		{
 			yield return new WaitForEndOfFrame();
 			
-			// Ten random offsets are added and never undone, so the camera ends up displaced by as
-			// much as 5.5 units per axis.
+			// Ten random offsets are added, up to 5.5 units per axis, and the camera then goes
+			// back to where it stood.
 			_camera.localPosition += new Vector3(UnityEngine.Random.Range(-maxShake ,maxShake), UnityEngine.Random.Range(-maxShake ,maxShake), UnityEngine.Random.Range(-maxShake ,maxShake));
 		}
+		_camera.localPosition = origin;
 	}
 }

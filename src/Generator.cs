@@ -71,7 +71,7 @@ public class Generator : MonoBehaviour
         generateObstacle = true;
         // GetObstacleIndex advances before returning, so in sequential mode the first obstacle is
         // the one after this index.
-        obstacleIndex = _level % obstacles.Length;
+        obstacleIndex = obstacles.Length > 0 ? _level % obstacles.Length : 0;
         GenerateObstacles();
     }
 

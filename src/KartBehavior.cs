@@ -26,7 +26,7 @@ public class KartBehavior : MonoBehaviour
             {
                 var pos = obstacle.transform.position;
                 pos.y = _transform.position.y;
-                var circleToPlayer = obstacle.transform.position - _transform.position;
+                var circleToPlayer = pos - _transform.position;
              
                 float distance = circleToPlayer.sqrMagnitude;
                 
