@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class CopyPoints : MonoBehaviour
 {
-    public Dreamteck0.Splines.SplineComputer splineComputer;
+    public Dreamteck.Splines.SplineComputer splineComputer;
     public Dreamteck.Splines.SplineComputer _splineComputer;
 
 
@@ -32,11 +32,11 @@ public class CopyPoints : MonoBehaviour
                 for (int i = 0; i < _splineComputer.GetPoints(Dreamteck.Splines.SplineComputer.Space.World).Length; i++)
                 {
                     // Both sides use world space, so differing transforms don't offset the copy.
-                    pointsArray[i].position = splineComputer.GetPoint(i, Dreamteck0.Splines.SplineComputer.Space.World).position;
-                    pointsArray[i].normal = splineComputer.GetPoint(i, Dreamteck0.Splines.SplineComputer.Space.World).normal;
-                    pointsArray[i].tangent = splineComputer.GetPoint(i, Dreamteck0.Splines.SplineComputer.Space.World).tangent;
-                    pointsArray[i].tangent2 = splineComputer.GetPoint(i, Dreamteck0.Splines.SplineComputer.Space.World).tangent2;
-                    pointsArray[i].size = splineComputer.GetPoint(i, Dreamteck0.Splines.SplineComputer.Space.World).size;
+                    pointsArray[i].position = splineComputer.GetPoint(i, Dreamteck.Splines.SplineComputer.Space.World).position;
+                    pointsArray[i].normal = splineComputer.GetPoint(i, Dreamteck.Splines.SplineComputer.Space.World).normal;
+                    pointsArray[i].tangent = splineComputer.GetPoint(i, Dreamteck.Splines.SplineComputer.Space.World).tangent;
+                    pointsArray[i].tangent2 = splineComputer.GetPoint(i, Dreamteck.Splines.SplineComputer.Space.World).tangent2;
+                    pointsArray[i].size = splineComputer.GetPoint(i, Dreamteck.Splines.SplineComputer.Space.World).size;
                 }
                 _splineComputer.SetPoints(pointsArray, Dreamteck.Splines.SplineComputer.Space.World);
             }

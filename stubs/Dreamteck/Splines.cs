@@ -1,6 +1,7 @@
 // Stand-in for the Dreamteck Splines plugin (Dreamteck.Splines), written from the game's calls:
 // a Catmull-Rom curve through the points, colours and sizes blended linearly between them, lengths
-// measured along the curve. SplineMesh holds its values only: there is no renderer.
+// measured along the curve; Bezier points with handles and the base of the shapes in
+// src/Dreamteck/Splines/Primitives. SplineMesh holds its values only: there is no renderer.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -9,6 +10,9 @@ namespace Dreamteck.Splines
 {
     public struct SplinePoint
     {
+        public enum Type { Smooth, Broken }
+
+        public Type type;
         public Vector3 position, normal, tangent, tangent2;
         public Color color;
         public float size;
@@ -20,6 +24,28 @@ namespace Dreamteck.Splines
             normal = Vector3.up;
             color = Color.white;
             size = 1f;
+        }
+
+        /// <summary>Moves the point with both its handles.</summary>
+        public void SetPosition(Vector3 pos)
+        {
+            Vector3 delta = pos - position;
+            position = pos;
+            tangent += delta;
+            tangent2 += delta;
+        }
+
+        /// <summary>A smooth point keeps its other handle mirrored.</summary>
+        public void SetTangentPosition(Vector3 pos)
+        {
+            tangent = pos;
+            if (type == Type.Smooth) tangent2 = position + (position - pos);
+        }
+
+        public void SetTangent2Position(Vector3 pos)
+        {
+            tangent2 = pos;
+            if (type == Type.Smooth) tangent = position + (position - pos);
         }
     }
 
@@ -34,6 +60,7 @@ namespace Dreamteck.Splines
     public class Spline
     {
         public enum Direction { Forward = 1, Backward = -1 }
+        public enum Type { Bezier, Linear }
     }
 
     public class SplineComputer : MonoBehaviour
@@ -216,5 +243,31 @@ namespace Dreamteck.Splines
         public double clipFrom, clipTo = 1.0;
 
         public void Rebuild(bool immediate = false) { }
+    }
+
+    public abstract class SplinePrimitive
+    {
+        public Vector3 rotation = Vector3.zero;
+
+        protected Spline.Type type;
+        protected bool closed;
+        protected SplinePoint[] points = new SplinePoint[0];
+
+        /// <summary>Generates the shape and returns its points.</summary>
+        public SplinePoint[] GetPoints()
+        {
+            Generate();
+            return points;
+        }
+
+        protected virtual void Generate() { }
+
+        /// <summary>White points of size 1 at the origin.</summary>
+        protected void CreatePoints(int count, SplinePoint.Type pointType)
+        {
+            points = new SplinePoint[count];
+            for (int i = 0; i < count; i++)
+                points[i] = new SplinePoint { type = pointType, normal = Vector3.back, color = Color.white, size = 1f };
+        }
     }
 }

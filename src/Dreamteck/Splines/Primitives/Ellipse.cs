@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Dreamteck0.Splines.Primitives
+namespace Dreamteck.Splines.Primitives
 {
     /// <summary>
     /// Builds a closed four-arc Bezier ellipse centred on the origin in the XY plane.

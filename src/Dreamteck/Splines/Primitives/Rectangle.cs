@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Dreamteck0.Splines.Primitives
+namespace Dreamteck.Splines.Primitives
 {
     public class Rectangle : SplinePrimitive
     {
