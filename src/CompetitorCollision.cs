@@ -21,21 +21,21 @@ public class CompetitorCollision : MonoBehaviour
 
 	public void Move(float x, float speed)
     {
-        float ret = 0.00f;
+        float targetX = 0.00f;
         Vector3 rot = Vector3.zero;
         // An x to our right sends us to local x -10 facing -110; otherwise +10 facing -70.
         if (x > transform.localPosition.x)
 		{
-            ret = posX * -1.00f;
+            targetX = posX * -1.00f;
             rot = new Vector3(0.0f, -110.00f, 0.0f);
         }
         else
 		{
-            ret = posX;
+            targetX = posX;
             rot = new Vector3(0.0f, -70.00f, 0.0f);
         }
 
-        StartCoroutine(_Move(0.18f, transform.localPosition.x, ret, speed, transform.localEulerAngles, rot));
+        StartCoroutine(_Move(0.18f, transform.localPosition.x, targetX, speed, transform.localEulerAngles, rot));
     }
 
     private IEnumerator _Move(float _time, float x1, float x2, float speed, Vector3 _rot1, Vector3 _rot2)

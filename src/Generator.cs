@@ -133,19 +133,19 @@ public class Generator : MonoBehaviour
 
     void GenerateFinal()
     {
-        GameObject go_ = Instantiate(final, transform);
-        go_.GetComponent<SplinePositioner>().computer = computer;
-        go_.GetComponent<SplinePositioner>().mode = SplinePositioner.Mode.Distance;
+        GameObject finalObject = Instantiate(final, transform);
+        finalObject.GetComponent<SplinePositioner>().computer = computer;
+        finalObject.GetComponent<SplinePositioner>().mode = SplinePositioner.Mode.Distance;
         // The finish sits lastDistance before the end. awesome is placed awesomeDistance beyond
         // it.
-        go_.GetComponent<SplinePositioner>().SetDistance(computer.CalculateLength(0, 1, 1) - lastDistance, false);
+        finalObject.GetComponent<SplinePositioner>().SetDistance(computer.CalculateLength(0, 1, 1) - lastDistance, false);
 
-        GameObject go__ = Instantiate(awesome);
-        go__.GetComponent<SplinePositioner>().computer = computer;
-        go__.GetComponent<SplinePositioner>().mode = SplinePositioner.Mode.Distance;
-        go__.GetComponent<SplinePositioner>().SetDistance(computer.CalculateLength(0, 1, 1) - lastDistance + awesomeDistance, false);
+        GameObject awesomeObject = Instantiate(awesome);
+        awesomeObject.GetComponent<SplinePositioner>().computer = computer;
+        awesomeObject.GetComponent<SplinePositioner>().mode = SplinePositioner.Mode.Distance;
+        awesomeObject.GetComponent<SplinePositioner>().SetDistance(computer.CalculateLength(0, 1, 1) - lastDistance + awesomeDistance, false);
         // The positioner is removed after placing, so awesome keeps its position.
-        Destroy(go__.GetComponent<SplinePositioner>());
+        Destroy(awesomeObject.GetComponent<SplinePositioner>());
     }
 
     public void DecreaseSceneCompetitors()

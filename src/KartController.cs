@@ -31,7 +31,7 @@ public class KartController : MonoBehaviour
 
     bool check = true;
     bool animatorEnabled = true;
-    int j = 1;
+    int toOriginCalls = 1;
     bool rotate = true;
     void Start()
     {
@@ -102,15 +102,15 @@ public class KartController : MonoBehaviour
             killedKarts++;
             killText.text = "Kill: " + killedKarts;
             gameOverKillText.text = "Kill: " + killedKarts;
-            GameObject _p = Instantiate(plusText, GameObject.Find("UI").transform) as GameObject;
+            GameObject plus = Instantiate(plusText, GameObject.Find("UI").transform) as GameObject;
 
-            Vector3 __p = mainCamera.WorldToScreenPoint(collider.transform.position);
+            Vector3 screenPoint = mainCamera.WorldToScreenPoint(collider.transform.position);
 
-            _p.SetActive(true);
+            plus.SetActive(true);
 
-            _p.GetComponent<RectTransform>().anchoredPosition = new Vector2(__p.x, __p.y);
+            plus.GetComponent<RectTransform>().anchoredPosition = new Vector2(screenPoint.x, screenPoint.y);
 
-            _p.GetComponent<DestroyByTime>()._Destroy();
+            plus.GetComponent<DestroyByTime>()._Destroy();
 
 
             collider.gameObject.GetComponent<CompetitorCollision>().Move(transform.localPosition.x, playerControls.splineFollower.followSpeed);
@@ -172,7 +172,7 @@ public class KartController : MonoBehaviour
         // Calls alternate: odd-numbered calls start from the current tilt, even-numbered calls
         // from -22. localEulerAngles.x reads back in the range 0..360, so 338 is read as -22.
         float x = -22f;
-        if (j % 2 > 0)
+        if (toOriginCalls % 2 > 0)
         {
             x = transform.localEulerAngles.x;
             if (x > 180f)
@@ -181,7 +181,7 @@ public class KartController : MonoBehaviour
             }
         }
 
-        j++;
+        toOriginCalls++;
         Debug.Log(transform.localEulerAngles.x);
 
         while (t < _time)

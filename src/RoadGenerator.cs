@@ -132,28 +132,28 @@ public class RoadGenerator : MonoBehaviour
 
         updateMesh = true;
     }
-    float _s = 1f;
+    float side = 1f;
     /// <summary>
     /// Returns -1 on the first call and then alternates, so side offsets switch between left and
     /// right.
     /// </summary>
-    float s()
+    float NextSide()
     {
-        _s = _s * -1f;
+        side = side * -1f;
 
-        return _s;
+        return side;
     }
     bool _up = true;
     bool clipMesh = true;
     void AddPoint(int remain)
     {
 
-        int KKK = 0;
+        int heightChange = 0;
         up--;
 
         if (up < 1)
         {
-            KKK = 1;
+            heightChange = 1;
             // Int Random.Range excludes maxUp, so the gap between height changes is minUp..maxUp-1
             // points.
             up = Random.Range(minUp, maxUp);
@@ -164,17 +164,17 @@ public class RoadGenerator : MonoBehaviour
 
         // A height-change point sits at x = 0 and alternates between amplitudeYmin and
         // amplitudeYmax. Other points get a random side offset at base height.
-        int l = KKK == 1 ? 0 : 1;
-        _points[_points.Length - 1].position = new Vector3(Mathf.Lerp(amplitudeXmin, amplitudeXmax, Random.Range(0f, 1f)) * s()*l,
-           transform.localPosition.y + (_up ? amplitudeYmin : amplitudeYmax) * KKK, z);
+        int sideways = heightChange == 1 ? 0 : 1;
+        _points[_points.Length - 1].position = new Vector3(Mathf.Lerp(amplitudeXmin, amplitudeXmax, Random.Range(0f, 1f)) * NextSide()*sideways,
+           transform.localPosition.y + (_up ? amplitudeYmin : amplitudeYmax) * heightChange, z);
 
-        if (KKK == 1)
+        if (heightChange == 1)
         {
             if (_up)
             {
                 // A rising point keeps the colour copied from the previous point. Only falling
                 // points get the (0.5, 0, 0) marker that CheckAllPointsForClip looks for.
-                KKK = 0;
+                heightChange = 0;
             }
             else
             {

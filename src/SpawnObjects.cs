@@ -11,7 +11,7 @@ public class SpawnObjects : MonoBehaviour {
 	private float displacement = 0f;
 	private int n =0;
 	private int _n;
-	private int x=0;
+	private int groupIndex=0;
 	void Start () {
 		displacement = startDistance;
 
@@ -34,11 +34,11 @@ public class SpawnObjects : MonoBehaviour {
 		if(displacement<( splineComputer.CalculateLength(0d,1.0,1.0) - startDistance ) )
 		{
 			for(int i=1;i<=spawnCount;i++){
-				int j= GetRandom(0,objects[x].objects.Length,999);
+				int j= GetRandom(0,objects[groupIndex].objects.Length,999);
 				// Each gap is distance plus a random offset within plus or minus
 				// randomDistanceOffset; distance 10 with offset 2 gives gaps from 8 to 12.
 				displacement+=distance + Random.Range(randomDistanceOffset*-1,randomDistanceOffset);
-				GameObject obj = (GameObject)Instantiate(objects[x].objects[j]);
+				GameObject obj = (GameObject)Instantiate(objects[groupIndex].objects[j]);
 				// The object is kept inactive until the positioner has its spline and distance,
 				// then enabled.
 				obj.SetActive(false);
@@ -48,10 +48,10 @@ public class SpawnObjects : MonoBehaviour {
 					obj.GetComponent<SplinePositioner>().SetDistance(displacement, false);
 				}
 				obj.SetActive(true);
-				// x cycles through the object groups in order and wraps back to 0.
-				x++;
-				if(x>objects.Length-1)
-					x=0;
+				// groupIndex cycles through the object groups in order and wraps back to 0.
+				groupIndex++;
+				if(groupIndex>objects.Length-1)
+					groupIndex=0;
 			}
 		}
 	}
