@@ -36,7 +36,7 @@ public class BaseGameManager<T> : MonoBehaviour where T : BaseGameManager<T>
                 }
 
                 // instantiate the gameManager prefab and assign it to the singleton object
-                GameObject gameManagerObject = GameObject.Instantiate(prefab) as GameObject;
+                GameObject gameManagerObject = GameObject.Instantiate(prefab);
 
                 // assign the object to be child of the parent 
                 gameManagerObject.transform.parent = gameManagerParentObject.transform;

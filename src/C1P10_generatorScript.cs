@@ -171,11 +171,11 @@ public class C1P10_generatorScript : MonoBehaviour
 					Vector3 spawnPosition = _transform[j].localPosition;
 					// Lanes 0, 1 and 2 map to offsets of −3, 0 and +3 units along the spawn
 					// point's right axis.
-					spawnPosition += ( _transform[j].right * (float)(whichSide -1) ) * 3 ;
+					spawnPosition += ( _transform[j].right * (whichSide -1) ) * 3 ;
 					spawnPosition -= _transform[j].up * 0.5f;
 					
 					
-					GameObject genObj = (GameObject) Instantiate(colorBallPrefab[isCompetitor], spawnPosition, _transform[j].localRotation);
+					GameObject genObj = Instantiate(colorBallPrefab[isCompetitor], spawnPosition, _transform[j].localRotation);
 					generatedObjectLink.Add(genObj);
 					if(isCompetitor == 0)
 					{

@@ -122,7 +122,7 @@ public class C1P10_playerControls : MonoBehaviour
 		{
 			// Converts startDistance into a spline percent; for example 50 units on a 500-unit
 			// track gives 0.1.
-			splineFollower.SetPercent((double)startDistance/(double)splineFollower.computer.CalculateLength(0,1,1), false);	
+			splineFollower.SetPercent((double)startDistance/splineFollower.computer.CalculateLength(0,1,1), false);	
 			startPercent = splineFollower.result.percent;
 		}
 	}
@@ -131,7 +131,7 @@ public class C1P10_playerControls : MonoBehaviour
 		// The saved level is clamped to 0..levelRef. For example with from 40, to 80 and levelRef
 		// 10, level 5 gives a maxSpeed of 60. levelRef of 0 divides by zero.
 		int currentLevel = Mathf.Min(Mathf.Max(PlayerPrefs.GetInt("CL"),0), levelRef);
-		maxSpeed = Mathf.Lerp(speedRef.from, speedRef.to, (float)currentLevel/(float)levelRef);
+		maxSpeed = Mathf.Lerp(speedRef.from, speedRef.to, (float)currentLevel/levelRef);
 	}
 		
 	public float GetMaxSpeed()

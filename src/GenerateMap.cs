@@ -100,7 +100,7 @@ public class GenerateMap : MonoBehaviour
             int _currLevel = Mathf.Min(Mathf.Max(PlayerPrefs.GetInt("CL"), 0), levelRef);
             // Only the first piece is pulled back, by up to half its z offset as level approaches
             // levelRef. For example, offset 100 at level 5 of 10 shifts it by -25.
-            currObjectPos += new Vector3(0,0, Mathf.Lerp(0,  parts[_index].GetComponent<PartInfo>().offset.z * -0.5f, (float)_currLevel / (float) levelRef ));
+            currObjectPos += new Vector3(0,0, Mathf.Lerp(0,  parts[_index].GetComponent<PartInfo>().offset.z * -0.5f, (float)_currLevel / levelRef ));
         }
 
         GameObject obj = Instantiate(parts[_index], transform);

@@ -63,9 +63,9 @@ public class Generator : MonoBehaviour
         int level = Mathf.Min(_level, levelRef);
         // The level is capped at levelRef, so the obstacle gap eases from `from` to `to` and then
         // stays there. For example, 60 to 40 at level 5 of 10 gives 50.
-        _nextObstacleDistance = Mathf.Lerp(nextObstacleDistanceRef.from, nextObstacleDistanceRef.to, (float)level / (float)levelRef);
+        _nextObstacleDistance = Mathf.Lerp(nextObstacleDistanceRef.from, nextObstacleDistanceRef.to, (float)level / levelRef);
         // Rivals are spaced 1.7 times farther apart at level 0, falling to 1 times at levelRef.
-        competitorsDistanceRatio = Mathf.Lerp(1.7f, 1f, Mathf.Clamp01((float)level / (float)levelRef));
+        competitorsDistanceRatio = Mathf.Lerp(1.7f, 1f, Mathf.Clamp01((float)level / levelRef));
         _sceneMaxCompetitors = 0; _sceneMaxObstacles = 0;
         generateCompetitor = true;
         generateObstacle = true;

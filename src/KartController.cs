@@ -102,7 +102,7 @@ public class KartController : MonoBehaviour
             killedKarts++;
             killText.text = "Kill: " + killedKarts;
             gameOverKillText.text = "Kill: " + killedKarts;
-            GameObject plus = Instantiate(plusText, GameObject.Find("UI").transform) as GameObject;
+            GameObject plus = Instantiate(plusText, GameObject.Find("UI").transform);
 
             Vector3 screenPoint = mainCamera.WorldToScreenPoint(collider.transform.position);
 

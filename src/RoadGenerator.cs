@@ -90,7 +90,7 @@ public class RoadGenerator : MonoBehaviour
         // CL is clamped to 0..levelRef and then mapped onto the point range. Example: from 20, to
         // 60, levelRef 10 and CL 5 give 40.
         int _level = Mathf.Min(Mathf.Max(PlayerPrefs.GetInt("CL"), 0), levelRef);
-        float _lerp = Mathf.Lerp(pointsRef.from, pointsRef.to, (float)_level / (float)levelRef);
+        float _lerp = Mathf.Lerp(pointsRef.from, pointsRef.to, (float)_level / levelRef);
 
         Generate(Mathf.FloorToInt(_lerp));
 

@@ -38,7 +38,7 @@ public class SpawnObjects : MonoBehaviour {
 				// Each gap is distance plus a random offset within plus or minus
 				// randomDistanceOffset; distance 10 with offset 2 gives gaps from 8 to 12.
 				displacement+=distance + Random.Range(randomDistanceOffset*-1,randomDistanceOffset);
-				GameObject obj = (GameObject)Instantiate(objects[groupIndex].objects[j]);
+				GameObject obj = Instantiate(objects[groupIndex].objects[j]);
 				// The object is kept inactive until the positioner has its spline and distance,
 				// then enabled.
 				obj.SetActive(false);
