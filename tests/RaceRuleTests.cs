@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The rules that the race jobs rest on.</summary>
+/// <summary>The rules that the race rests on.</summary>
 public class RaceRuleTests
 {
     [Fact]

@@ -6,7 +6,7 @@ using GoogleMobileAds.Api;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The race jobs, played in play/'s race scene as a player would.</summary>
+/// <summary>The race, played in play/'s race scene as a player would.</summary>
 public class RaceTests
 {
     [Fact]
